@@ -21,6 +21,7 @@ namespace Informant.Viewer.Volume
         LocalVarDictProvider m_LocalVarDictProvider;
         TreeNodeImageDictProvider m_TreeNodeImageDictProvider;
         FileTypeDictProvider m_FileTypeDictProvider;
+        TreeNodeTypeDictProvider m_TreeNodeTypeDictProvider;
 
         Helper m_DB;
 
@@ -154,6 +155,19 @@ namespace Informant.Viewer.Volume
                     m_FileTypeDictProvider.Helper = m_DB;
                 }
                 return m_FileTypeDictProvider;
+            }
+        }
+
+        public TreeNodeTypeDictProvider TreeNodeTypeDictProvider
+        {
+            get
+            {
+                if (m_TreeNodeTypeDictProvider == null)
+                {
+                    m_TreeNodeTypeDictProvider = new TreeNodeTypeDictProvider();
+                    m_TreeNodeTypeDictProvider.Helper = m_DB;
+                }
+                return m_TreeNodeTypeDictProvider;
             }
         }
 

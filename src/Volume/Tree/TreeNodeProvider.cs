@@ -276,9 +276,8 @@ namespace Informant.Viewer.Volume.Tree
         /// <returns>是否存在</returns>
         public bool Exists(int iTreeID, string nodeTag)
         {
-            // Only nodes with a null path are counted; the tag is upper-cased in the column but
-            // not in the argument, so a tag containing lower-case letters never matches.
-            string sql = string.Format("select count(id) from treenode where treeid={0} and upper(nodetag)='{1}' and path isnull", iTreeID, Parser.PrepareParamater(nodeTag));
+            // Only nodes with a null path are counted; the tag matches whatever its case.
+            string sql = string.Format("select count(id) from treenode where treeid={0} and upper(nodetag)='{1}' and path isnull", iTreeID, Parser.PrepareParamater(nodeTag).ToUpper());
             int count = Convert.ToInt32(DBHelper.ExecuteScalar(sql));
             return count > 0;
         }
@@ -781,9 +780,8 @@ namespace Informant.Viewer.Volume.Tree
             foreach (DataRow dr in drs)
             {
                 TreeNodeInfo info = Parser.ParseFromDataRow<TreeNodeInfo>(dr);
-                // The sequence number is taken from the source parent's siblings in the database,
-                // not from the destination parent.
-                int iNewSeqNO = GetNextSeqNo(iParentID, true, trans);
+                // The sequence number follows the destination parent's children.
+                int iNewSeqNO = GetNextSeqNo(iToParentID, true, trans);
                 TreeNodeInfo newTreeNodeInfo = InsertTreeNode(info.TreeID, iToParentID, iNewSeqNO, info.TreeNodeTypeID, info.ImageID, info.NodeName, info.TemplateUniqueID, info.TemplateID, info.ObjectID, info.Path, info.NodeTag, trans);
                 if (newTreeNodeInfo != null)
                 {

@@ -1,0 +1,127 @@
+using System;
+using System.Data;
+using System.Data.Common;
+using Mono.Data.Sqlite;
+
+namespace Informant.vda
+{
+    /// <summary>
+    /// Runs SQL on one volume file over a single connection. A call without a transaction opens
+    /// the connection when it is closed and closes it again when done; a call with one runs inside
+    /// it.
+    /// </summary>
+    public class Helper
+    {
+        MYDBConnection m_Connection;
+
+        private Helper()
+        {
+        }
+
+        public static Helper CreateInstance(string connectionString)
+        {
+            Helper ret = new Helper();
+            ret.m_Connection = new MYDBConnection(connectionString);
+            return ret;
+        }
+
+        public MYDBConnection Connection
+        {
+            get { return m_Connection; }
+        }
+
+        #region 执行
+        private T Execute<T>(string sql, MYDBTransaction trans, Func<SqliteCommand, T> action)
+        {
+            SqliteConnection conn = m_Connection.Connection;
+            bool opened = trans == null && conn.State == ConnectionState.Closed;
+            if (opened)
+            {
+                conn.Open();
+            }
+            try
+            {
+                using (SqliteCommand command = new SqliteCommand(sql, conn))
+                {
+                    if (trans != null)
+                    {
+                        command.Transaction = trans.Transaction;
+                    }
+                    return action(command);
+                }
+            }
+            finally
+            {
+                if (opened)
+                {
+                    conn.Close();
+                }
+            }
+        }
+
+        public DataTable DataTable(string sql)
+        {
+            return DataTable(sql, null);
+        }
+
+        public DataTable DataTable(string sql, MYDBTransaction trans)
+        {
+            return Execute(sql, trans, delegate(SqliteCommand command)
+            {
+                DataTable table = new DataTable();
+                using (SqliteDataAdapter adapter = new SqliteDataAdapter(command))
+                {
+                    adapter.Fill(table);
+                }
+                return table;
+            });
+        }
+
+        public object ExecuteScalar(string sql)
+        {
+            return ExecuteScalar(sql, null);
+        }
+
+        public object ExecuteScalar(string sql, MYDBTransaction trans)
+        {
+            return Execute(sql, trans, delegate(SqliteCommand command)
+            {
+                return command.ExecuteScalar();
+            });
+        }
+
+        public int ExecuteSql(string sql)
+        {
+            return ExecuteSqlWithTransaction(sql, null);
+        }
+
+        public int ExecuteSqlWithTransaction(string sql, MYDBTransaction trans)
+        {
+            return Execute(sql, trans, delegate(SqliteCommand command)
+            {
+                return command.ExecuteNonQuery();
+            });
+        }
+
+        public int Update(DataTable table, string sql)
+        {
+            return Update(table, sql, null);
+        }
+
+        /// <summary>
+        /// Writes the table's added, changed and deleted rows through commands built over sql.
+        /// </summary>
+        public int Update(DataTable table, string sql, MYDBTransaction trans)
+        {
+            return Execute(sql, trans, delegate(SqliteCommand command)
+            {
+                using (SqliteDataAdapter adapter = new SqliteDataAdapter(command))
+                using (SqliteCommandBuilder builder = new SqliteCommandBuilder(adapter))
+                {
+                    return adapter.Update(table);
+                }
+            });
+        }
+        #endregion
+    }
+}
