@@ -128,6 +128,11 @@ namespace Informant.Viewer.SideWindows
             return false;
         }
 
+        public override void UpdateToolbar(bool updateIcon)
+        {
+            ToolbarBuilder.UpdateToolbar(this.toolBar, updateIcon);
+        }
+
         private void ProjectExplorer_DockStateChanged(object sender, EventArgs e)
         {
             if (this.DockState == DockState.Hidden)
@@ -509,7 +514,7 @@ namespace Informant.Viewer.SideWindows
             // The search text is used as a regular expression, not a literal, and is matched
             // against node text after SBC2DBC. Text that is not a valid pattern makes Regex throw
             // here.
-            if (Regex.IsMatch(Utility.SBC2DBC(node.Text), text, RegexOptions.IgnoreCase))
+            if (Regex.IsMatch(Parser.SBC2DBC(node.Text), text, RegexOptions.IgnoreCase))
                 return true;
             foreach (AbstractNode child in node.Nodes)
             {

@@ -1,0 +1,108 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using CNBUILDER.Base;
+using CNBUILDER.Base.Menu;
+using Informant.Viewer.Examples;
+using Informant.Viewer.SideWindows;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Informant.Viewer.Tests
+{
+    /// <summary>
+    /// Runs the viewer through Program.Main on its own thread, with the sample volume named on
+    /// the command line; tests act on its window thread.
+    /// </summary>
+    public class ViewerFixture
+    {
+        public readonly string VolumeFile = TestVolume.NewFile();
+        Form m_Window;
+
+        public ViewerFixture()
+        {
+            SampleVolume.Write(VolumeFile);
+            Thread thread = new Thread(delegate () { Program.Main(new[] { VolumeFile }); });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+            while (Application.OpenForms.Count == 0 || !Application.OpenForms[0].Visible)
+            {
+                Thread.Sleep(50);
+            }
+            m_Window = Application.OpenForms[0];
+            // Startup is over once the window's message loop first runs idle.
+            ManualResetEvent idle = new ManualResetEvent(false);
+            Run(() => Application.Idle += delegate { idle.Set(); });
+            idle.WaitOne();
+        }
+
+        public T Run<T>(Func<T> action)
+        {
+            return (T)m_Window.Invoke(action);
+        }
+
+        public void Run(Action action)
+        {
+            m_Window.Invoke(action);
+        }
+
+        /// <summary>
+        /// Starts action, which opens a modal dialog, and closes the dialog, or lets answer do
+        /// it; returns the dialog's title and its controls' texts.
+        /// </summary>
+        public string CloseDialog(Action action, Action<Form> answer = null)
+        {
+            IAsyncResult running = m_Window.BeginInvoke(action);
+            Form dialog = null;
+            for (int i = 0; i < 200 && dialog == null; i++)
+            {
+                Thread.Sleep(50);
+                dialog = Run(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal));
+            }
+            Assert.NotNull(dialog);
+            string text = Run(() => dialog.Text + "|" + string.Join("|", dialog.Controls.Cast<Control>().Select(c => c.Text)));
+            Run(() => (answer ?? (f => f.Close()))(dialog));
+            m_Window.EndInvoke(running);
+            return text;
+        }
+
+        /// <summary>
+        /// Clicks the main menu's item of the command type T.
+        /// </summary>
+        public void Click<T>() where T : AbstractCommand
+        {
+            Run(() => MenuItem<T>().PerformClick());
+        }
+
+        public ToolStripMenuItem MenuItem<T>()
+        {
+            return MainForm.Instance.MainMenuStrip.Items.Cast<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>()).Single(i => i.Tag is T);
+        }
+
+        /// <summary>
+        /// Opens a fresh sample volume in place of the open one.
+        /// </summary>
+        public void Reopen()
+        {
+            Run(delegate
+            {
+                Assert.True(ProjectExplorer.Instance.CloseProject());
+                ProjectExplorer.Instance.OpenProject(VolumeFile);
+            });
+        }
+
+        public static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+        }
+    }
+
+    [CollectionDefinition("Viewer")]
+    public class ViewerCollection : ICollectionFixture<ViewerFixture>
+    {
+    }
+}
