@@ -99,6 +99,7 @@ namespace CNBUILDER.Base
             // dockPanel
             // 
             this.dockPanel.Dock = DockStyle.Fill;
+            // Under Mono's Windows Forms the MDI document styles leave documents invisible.
             this.dockPanel.DocumentStyle = DocumentStyle.DockingWindow;
             this.dockPanel.Theme = new PlainDockTheme();
             this.dockPanel.ActiveContentChanged += new EventHandler(this.dockPanel_ActiveContentChanged);
