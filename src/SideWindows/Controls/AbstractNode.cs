@@ -10,7 +10,6 @@ namespace Informant.Viewer.SideWindows.Controls
     /// </summary>
     public enum TreeNodeContextMenuType
     {
-        None,
         ProjectExplorer
     }
 
