@@ -40,15 +40,11 @@ namespace Informant.Viewer.Tests
             get { return MainForm.Instance.DockPanelContainer; }
         }
 
-        static TxtWindow OpenText(int root, params int[] path)
+        static TxtWindow OpenText(string path)
         {
-            TreeNode node = Explorer.ProjectTree.Nodes[root];
-            foreach (int index in path)
-            {
-                node = node.Nodes[index];
-            }
-            DocumentOpenAgent.Open((AbstractNode)node);
-            return (TxtWindow)((AbstractNode)node).DocWindow;
+            AbstractNode node = ViewerFixture.Node(path);
+            DocumentOpenAgent.Open(node);
+            return (TxtWindow)node.DocWindow;
         }
 
         /// <summary>
@@ -70,7 +66,7 @@ namespace Informant.Viewer.Tests
         {
             string other = TestVolume.NewFile();
             SampleVolume.Write(other);
-            m_Viewer.Run(() => OpenText(0, 0, 0));
+            m_Viewer.Run(() => OpenText("工程资料/施工记录/开工报告"));
 
             m_Viewer.CloseDialog(() => m_Viewer.MenuItem<OpenProjectCommand>().PerformClick(), dialog => Choose(dialog, other));
 
@@ -87,7 +83,7 @@ namespace Informant.Viewer.Tests
         {
             string other = TestVolume.NewFile();
             SampleVolume.Write(other);
-            TxtWindow window = m_Viewer.Run(() => OpenText(0, 0, 0));
+            TxtWindow window = m_Viewer.Run(() => OpenText("工程资料/施工记录/开工报告"));
             FormClosingEventHandler refuse = (sender, e) => e.Cancel = true;
             m_Viewer.Run(() => window.FormClosing += refuse);
 
@@ -189,7 +185,7 @@ namespace Informant.Viewer.Tests
             m_Viewer.Run(delegate
             {
                 ToolStrip explorerBar = ViewerFixture.Field<ToolStrip>(Explorer, "toolBar");
-                ToolStrip documentBar = ViewerFixture.Field<ToolStrip>(OpenText(0, 0, 0), "toolStrip1");
+                ToolStrip documentBar = ViewerFixture.Field<ToolStrip>(OpenText("工程资料/施工记录/开工报告"), "toolStrip1");
                 m_Viewer.MenuItem<ViewToolbarCommand>().PerformClick();
                 Assert.False(explorerBar.Visible || documentBar.Visible);
                 Assert.False(m_Viewer.MenuItem<ViewToolbarCommand>().Checked);
@@ -238,8 +234,8 @@ namespace Informant.Viewer.Tests
             m_Viewer.Run(delegate
             {
                 Assert.False(m_Viewer.MenuItem<WindowsSwitchCommand>().Enabled);
-                TxtWindow first = OpenText(0, 0, 0);
-                TxtWindow second = OpenText(0, 0, 1);
+                TxtWindow first = OpenText("工程资料/施工记录/开工报告");
+                TxtWindow second = OpenText("工程资料/施工记录/施工日志");
                 Assert.Same(second, second.Pane.ActiveContent);
 
                 m_Viewer.MenuItem<WindowsSwitchCommand>().PerformClick();

@@ -7,6 +7,7 @@ using CNBUILDER.Base;
 using CNBUILDER.Base.Menu;
 using Informant.Viewer.Examples;
 using Informant.Viewer.SideWindows;
+using Informant.Viewer.SideWindows.Controls;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -93,6 +94,21 @@ namespace Informant.Viewer.Tests
                 Assert.True(ProjectExplorer.Instance.CloseProject());
                 ProjectExplorer.Instance.OpenProject(VolumeFile);
             });
+        }
+
+        /// <summary>
+        /// The explorer's node at a path of node names joined by '/'.
+        /// </summary>
+        public static AbstractNode Node(string path)
+        {
+            TreeNodeCollection nodes = ProjectExplorer.Instance.ProjectTree.Nodes;
+            TreeNode node = null;
+            foreach (string name in path.Split('/'))
+            {
+                node = nodes.Cast<TreeNode>().Single(n => n.Text == name);
+                nodes = node.Nodes;
+            }
+            return (AbstractNode)node;
         }
 
         public static T Field<T>(object owner, string name)

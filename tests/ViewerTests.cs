@@ -31,18 +31,6 @@ namespace Informant.Viewer.Tests
             get { return ProjectExplorer.Instance; }
         }
 
-        static AbstractNode Node(string path)
-        {
-            TreeNodeCollection nodes = Explorer.ProjectTree.Nodes;
-            TreeNode node = null;
-            foreach (string name in path.Split('/'))
-            {
-                node = nodes.Cast<TreeNode>().Single(n => n.Text == name);
-                nodes = node.Nodes;
-            }
-            return (AbstractNode)node;
-        }
-
         static string Shown(TreeNodeCollection nodes)
         {
             return string.Join(",", nodes.Cast<TreeNode>().Select(n => n.Text + (n.Nodes.Count > 0 ? "(" + Shown(n.Nodes) + ")" : "")));
@@ -66,13 +54,13 @@ namespace Informant.Viewer.Tests
             m_Viewer.Run(delegate
             {
                 Assert.Equal("工程资料(施工记录(开工报告,施工日志,设计变更),质量验收),资料汇总,竣工资料,回收站(旧记录)", Shown(Explorer.ProjectTree.Nodes));
-                Assert.IsType<TemplateNode>(Node("工程资料/施工记录"));
-                Assert.IsType<DocumentNode>(Node("工程资料/施工记录/开工报告"));
-                Assert.IsType<DocumentNode>(Node("资料汇总"));
-                Assert.Same(Node("回收站"), Explorer.ProjectTree.RecycleNode);
-                Assert.True(Node("回收站/旧记录").IsInTrash);
-                Assert.False(Node("工程资料/施工记录/开工报告").IsInTrash);
-                Assert.Equal(new[] { 2, 2, 8 }, new[] { Node("工程资料/施工记录/设计变更").ImageIndex, Node("工程资料/施工记录/设计变更").SelectedImageIndex, Node("资料汇总").ImageIndex });
+                Assert.IsType<TemplateNode>(ViewerFixture.Node("工程资料/施工记录"));
+                Assert.IsType<DocumentNode>(ViewerFixture.Node("工程资料/施工记录/开工报告"));
+                Assert.IsType<DocumentNode>(ViewerFixture.Node("资料汇总"));
+                Assert.Same(ViewerFixture.Node("回收站"), Explorer.ProjectTree.RecycleNode);
+                Assert.True(ViewerFixture.Node("回收站/旧记录").IsInTrash);
+                Assert.False(ViewerFixture.Node("工程资料/施工记录/开工报告").IsInTrash);
+                Assert.Equal(new[] { 2, 2, 8 }, new[] { ViewerFixture.Node("工程资料/施工记录/设计变更").ImageIndex, ViewerFixture.Node("工程资料/施工记录/设计变更").SelectedImageIndex, ViewerFixture.Node("资料汇总").ImageIndex });
                 Assert.Equal(9, Explorer.ProjectTree.ImageList.Images.Count);
 
                 Assert.True(Explorer.CloseProject());
@@ -122,8 +110,8 @@ namespace Informant.Viewer.Tests
         {
             m_Viewer.Run(delegate
             {
-                DoubleClick(Node("工程资料/施工记录/开工报告"));
-                TxtWindow window = (TxtWindow)Node("工程资料/施工记录/开工报告").DocWindow;
+                DoubleClick(ViewerFixture.Node("工程资料/施工记录/开工报告"));
+                TxtWindow window = (TxtWindow)ViewerFixture.Node("工程资料/施工记录/开工报告").DocWindow;
                 ToolStrip toolBar = ViewerFixture.Field<ToolStrip>(Explorer, "toolBar");
 
                 toolBar.Items.Cast<ToolStripItem>().Single(i => i.Text == "只显示用户文档").PerformClick();
@@ -132,7 +120,7 @@ namespace Informant.Viewer.Tests
 
                 toolBar.Items.Cast<ToolStripItem>().Single(i => i.Text == "显示所有文档").PerformClick();
                 Assert.False(Explorer.InUserDocumentMode);
-                AbstractNode rebuilt = Node("工程资料/施工记录/开工报告");
+                AbstractNode rebuilt = ViewerFixture.Node("工程资料/施工记录/开工报告");
                 Assert.Same(rebuilt, window.TreeNode);
                 Assert.Same(window, rebuilt.DocWindow);
                 Assert.Same(rebuilt, Explorer.ProjectTree.SelectedNode);
@@ -144,27 +132,27 @@ namespace Informant.Viewer.Tests
         {
             m_Viewer.Run(delegate
             {
-                DoubleClick(Node("工程资料/施工记录/开工报告"));
-                DoubleClick(Node("工程资料/质量验收"));
-                DoubleClick(Node("回收站/旧记录"));
+                DoubleClick(ViewerFixture.Node("工程资料/施工记录/开工报告"));
+                DoubleClick(ViewerFixture.Node("工程资料/质量验收"));
+                DoubleClick(ViewerFixture.Node("回收站/旧记录"));
 
-                TxtWindow document = (TxtWindow)Node("工程资料/施工记录/开工报告").DocWindow;
+                TxtWindow document = (TxtWindow)ViewerFixture.Node("工程资料/施工记录/开工报告").DocWindow;
                 Assert.Equal("开工报告", document.TabText);
                 Assert.Equal("开工报告\r\n工程于今日开工。", Text(document).Text);
                 Assert.False(Text(document).ReadOnly);
-                Assert.True(Text((TxtWindow)Node("工程资料/质量验收").DocWindow).ReadOnly);
-                Assert.True(Text((TxtWindow)Node("回收站/旧记录").DocWindow).ReadOnly);
+                Assert.True(Text((TxtWindow)ViewerFixture.Node("工程资料/质量验收").DocWindow).ReadOnly);
+                Assert.True(Text((TxtWindow)ViewerFixture.Node("回收站/旧记录").DocWindow).ReadOnly);
                 Assert.Equal(3, MainForm.Instance.DockPanelContainer.DocumentsCount);
 
                 Assert.False(document.IsChanged);
                 Text(document).AppendText("。");
                 Assert.True(document.IsChanged);
 
-                DoubleClick(Node("工程资料/施工记录/开工报告"));
+                DoubleClick(ViewerFixture.Node("工程资料/施工记录/开工报告"));
             });
             m_Viewer.Run(delegate
             {
-                DocumentWindowBase document = Node("工程资料/施工记录/开工报告").DocWindow;
+                DocumentWindowBase document = ViewerFixture.Node("工程资料/施工记录/开工报告").DocWindow;
                 Assert.Same(document, document.Pane.ActiveContent);
                 Assert.Equal(3, MainForm.Instance.DockPanelContainer.DocumentsCount);
             });
@@ -173,7 +161,7 @@ namespace Informant.Viewer.Tests
         [Fact]
         public void OpenDocument_OfAnotherTypeOpensNothing()
         {
-            AbstractNode node = m_Viewer.Run(() => Node("工程资料/施工记录/设计变更"));
+            AbstractNode node = m_Viewer.Run(() => ViewerFixture.Node("工程资料/施工记录/设计变更"));
 
             Assert.StartsWith("提示|", m_Viewer.CloseDialog(() => DocumentOpenAgent.Open(node)));
 
