@@ -69,7 +69,7 @@ namespace Informant.Viewer
                 byte[] b = System.Text.Encoding.Unicode.GetBytes(new char[] { result[i] }, 0, 1);
                 if (b.Length == 2)
                 {
-                    if (b[1] == 255)
+                    if (b[1] == 255 && b[0] >= 0x01 && b[0] <= 0x5E)
                     {
                         b[0] = (byte)(b[0] + 32);
                         b[1] = 0;

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Text;
 using Informant.vda;
+using Informant.Viewer.Examples;
 using Informant.Viewer.Volume;
 using Xunit;
 
@@ -9,53 +10,39 @@ namespace Informant.Viewer.Tests
 {
     public class ObjectDataProviderTests
     {
-        static ObjectDataInfo Insert(ObjectDataProvider objects, bool commit)
+        [Fact]
+        public void InsertObject_InCallersTransactionCommitsOrRollsBackWithIt()
         {
-            objects.Helper.Connection.Open();
-            MYDBTransaction trans = objects.Helper.Connection.BeginTransaction();
+            string file = TestVolume.NewFile();
+            SampleVolume.Write(file);
+            ObjectDataProvider objects = DataBase.CreateInstance(file).ObjectProvider;
+            MYDBConnectionStringBuilder builder = new MYDBConnectionStringBuilder();
+            builder.DataSource = file;
+            Helper caller = Helper.CreateInstance(builder.ConnectionString);
+            caller.Connection.Open();
+            ObjectDataInfo info;
             try
             {
-                ObjectDataInfo info = objects.InsertObject(new ObjectDataInfo { Name = "新文档", FileTypeID = 1, CategoryID = 2, Cat3ID = 5, Data = new byte[] { 1, 2 } }, 7, trans);
-                // The new row is read back inside the transaction, before it is committed.
-                Assert.Equal(info.ID, objects.GetObjectDataInfoByID(info.ID, trans).ID);
-                if (commit)
-                {
-                    trans.Commit();
-                }
-                else
-                {
-                    trans.Rollback();
-                }
-                return info;
+                MYDBTransaction trans = caller.Connection.BeginTransaction();
+                info = objects.InsertObject(new ObjectDataInfo { Name = "草稿" }, 7, trans);
+                // The new row is read back inside the transaction, before it ends.
+                Assert.Equal("草稿", objects.GetObjectDataInfoByID(info.ID, trans).Name);
+                trans.Rollback();
+                Assert.Null(objects.GetObjectDataInfoByID(info.ID));
+
+                trans = caller.Connection.BeginTransaction();
+                info = objects.InsertObject(new ObjectDataInfo { Name = "新文档", FileTypeID = 1, CategoryID = 2, Cat3ID = 5, Data = new byte[] { 1, 2 } }, 7, trans);
+                trans.Commit();
             }
             finally
             {
-                objects.Helper.Connection.Close();
+                caller.Connection.Close();
             }
-        }
 
-        [Fact]
-        public void InsertObject_InsideTransactionReturnsTheNewRow()
-        {
-            ObjectDataProvider objects = TestVolume.Sample().ObjectProvider;
-
-            ObjectDataInfo info = Insert(objects, true);
-
-            Assert.Equal(7, info.ID);
             ObjectDataInfo stored = objects.GetObjectDataInfoByID(7);
-            Assert.Equal(new object[] { "新文档", 7, 5 }, new object[] { stored.Name, stored.UserID, stored.Cat3ID });
+            Assert.Equal(new object[] { 7, "新文档", 7, 5 }, new object[] { info.ID, stored.Name, stored.UserID, stored.Cat3ID });
             Assert.Equal(new byte[] { 1, 2 }, stored.Data);
             Assert.True(stored.CreateDate > DateTime.Now.AddMinutes(-1));
-        }
-
-        [Fact]
-        public void InsertObject_RolledBackLeavesNoRow()
-        {
-            ObjectDataProvider objects = TestVolume.Sample().ObjectProvider;
-
-            Insert(objects, false);
-
-            Assert.Null(objects.GetObjectDataInfoByID(7));
         }
 
         [Fact]

@@ -27,6 +27,9 @@ namespace Informant.Viewer.Tests
         public void TextHelpers_ConvertWidthQuotesAndDates()
         {
             Assert.Equal("AZaz09!~ 中文", Parser.SBC2DBC("ＡＺａｚ０９！～ 中文"));
+            // Only U+FF01 to U+FF5E are converted: the yen sign, half-width katakana and a
+            // surrogate pair stay as they are.
+            Assert.Equal("￥ｶ文件\U0002000BA", Parser.SBC2DBC("￥ｶ文件\U0002000BＡ"));
             Assert.Equal("O''Neil''s", Parser.PrepareParamater("O'Neil's"));
             Assert.Equal("2026-01-02 03:04:05", Parser.FormatDateTimeString(new DateTime(2026, 1, 2, 3, 4, 5)));
             Assert.Equal("2026-01-02 03:04:05", Parser.FormatDateTimeString("2026-01-02 03:04:05"));

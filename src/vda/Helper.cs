@@ -8,7 +8,7 @@ namespace Informant.vda
     /// <summary>
     /// Runs SQL on one volume file over a single connection. A call without a transaction opens
     /// the connection when it is closed and closes it again when done; a call with one runs inside
-    /// it.
+    /// it, on the transaction's own connection.
     /// </summary>
     public class Helper
     {
@@ -33,7 +33,7 @@ namespace Informant.vda
         #region 执行
         private T Execute<T>(string sql, MYDBTransaction trans, Func<SqliteCommand, T> action)
         {
-            SqliteConnection conn = m_Connection.Connection;
+            SqliteConnection conn = trans == null ? m_Connection.Connection : trans.Transaction.Connection;
             bool opened = trans == null && conn.State == ConnectionState.Closed;
             if (opened)
             {
