@@ -41,7 +41,21 @@ namespace Informant.Viewer.Stubs
         }
 
         /// <summary>
-        /// Draws each content's TabText as a tab, the active one marked, and hit-tests clicks.
+        /// The close box at the right end of a pane caption or strip, a square as high as it.
+        /// </summary>
+        static Rectangle CloseBox(Control control)
+        {
+            return new Rectangle(control.Width - control.Height, 0, control.Height, control.Height);
+        }
+
+        static void DrawCloseBox(Graphics graphics, Control control, Color color)
+        {
+            TextRenderer.DrawText(graphics, "×", control.Font, CloseBox(control), color, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
+        }
+
+        /// <summary>
+        /// Draws each content's TabText as a tab, the active one marked, and a close box for the
+        /// active content; hit-tests clicks.
         /// </summary>
         class PaneStrip : DockPaneStripBase
         {
@@ -65,12 +79,29 @@ namespace Informant.Viewer.Stubs
             protected override void OnRefreshChanges()
             {
                 Invalidate();
+                // Mono gives no focus hook: a layout pass sets ActiveDocument to this pane's content.
+                DockPanel panel = DockPane.DockPanel;
+                if (DockPane.DockState == DockState.Document && panel.ActiveDocument != DockPane.ActiveContent)
+                {
+                    panel.SuspendLayout(true);
+                    panel.ResumeLayout(true, true);
+                }
             }
 
             protected override int HitTest(Point point)
             {
                 int index = point.X / TabWidth;
-                return index < Tabs.Count ? index : -1;
+                return index < Tabs.Count && !CloseBox(this).Contains(point) ? index : -1;
+            }
+
+            protected override void OnMouseUp(MouseEventArgs e)
+            {
+                if (e.Button == MouseButtons.Left && CloseBox(this).Contains(e.Location))
+                {
+                    DockPane.CloseActiveContent();
+                    return;
+                }
+                base.OnMouseUp(e);
             }
 
             public override GraphicsPath GetOutline(int index)
@@ -98,11 +129,12 @@ namespace Informant.Viewer.Stubs
                     e.Graphics.DrawRectangle(SystemPens.ControlDark, bounds.X, bounds.Y, bounds.Width - 1, bounds.Height - 1);
                     TextRenderer.DrawText(e.Graphics, tab.Content.DockHandler.TabText, Font, bounds, SystemColors.ControlText, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
                 }
+                DrawCloseBox(e.Graphics, this, SystemColors.ControlText);
             }
         }
 
         /// <summary>
-        /// Draws the pane's caption text.
+        /// Draws the pane's caption text and a close box that closes the pane's active content.
         /// </summary>
         class PaneCaption : DockPaneCaptionBase
         {
@@ -125,6 +157,28 @@ namespace Informant.Viewer.Stubs
             {
                 e.Graphics.Clear(DockPane.IsActivated ? SystemColors.ActiveCaption : SystemColors.InactiveCaption);
                 TextRenderer.DrawText(e.Graphics, DockPane.CaptionText, Font, ClientRectangle, SystemColors.ActiveCaptionText, TextFormatFlags.VerticalCenter);
+                DrawCloseBox(e.Graphics, this, SystemColors.ActiveCaptionText);
+            }
+
+            /// <summary>
+            /// A mouse-down on the close box is kept from the base class, which would start a drag.
+            /// </summary>
+            protected override void OnMouseDown(MouseEventArgs e)
+            {
+                if (!CloseBox(this).Contains(e.Location))
+                {
+                    base.OnMouseDown(e);
+                }
+            }
+
+            protected override void OnMouseUp(MouseEventArgs e)
+            {
+                if (e.Button == MouseButtons.Left && CloseBox(this).Contains(e.Location))
+                {
+                    DockPane.CloseActiveContent();
+                    return;
+                }
+                base.OnMouseUp(e);
             }
         }
 

@@ -114,7 +114,9 @@ namespace Informant.Viewer.Tests
         public void PrintProject_PrintsTheTreeIndentedByDepthOnAsManyPagesAsItNeeds()
         {
             Assert.StartsWith("Print|", m_Viewer.CloseDialog(() => m_Viewer.MenuItem<PrintProjectCommand>().PerformClick()));
-            Assert.NotEmpty(m_Viewer.CloseDialog(() => m_Viewer.MenuItem<PrinterSetupCommand>().PerformClick()));
+            // Without a printer Mono's page setup dialog shows its own error box; CloseDialog asserts
+            // that a dialog opened.
+            m_Viewer.CloseDialog(() => m_Viewer.MenuItem<PrinterSetupCommand>().PerformClick());
 
             m_Viewer.Run(delegate
             {
@@ -218,8 +220,8 @@ namespace Informant.Viewer.Tests
                 Assert.IsType<StartPage>(Assert.Single(Panel.Documents));
                 Assert.Equal("起始页", ((StartPage)Panel.Documents.First()).TabText);
 
-                // The pane's close button.
-                Explorer.Pane.CloseActiveContent();
+                DockPaneCaptionBase caption = Explorer.Pane.Controls.OfType<DockPaneCaptionBase>().Single();
+                ViewerFixture.LeftClick(caption, caption.Width - 2);
                 Assert.True(Explorer.IsHidden);
                 Assert.False(m_Viewer.MenuItem<ViewProjectExplorerCommand>().Checked);
                 m_Viewer.MenuItem<ViewProjectExplorerCommand>().PerformClick();
@@ -237,9 +239,11 @@ namespace Informant.Viewer.Tests
                 TxtWindow first = OpenText("工程资料/施工记录/开工报告");
                 TxtWindow second = OpenText("工程资料/施工记录/施工日志");
                 Assert.Same(second, second.Pane.ActiveContent);
+                Assert.Same(second.TreeNode, Explorer.ProjectTree.SelectedNode);
 
                 m_Viewer.MenuItem<WindowsSwitchCommand>().PerformClick();
                 Assert.Same(first, first.Pane.ActiveContent);
+                Assert.Same(first.TreeNode, Explorer.ProjectTree.SelectedNode);
                 m_Viewer.MenuItem<WindowsSwitchCommand>().PerformClick();
                 Assert.Same(second, second.Pane.ActiveContent);
 
@@ -248,6 +252,9 @@ namespace Informant.Viewer.Tests
                 Assert.False(MainForm.Instance.HasOpenedDocument);
                 Assert.Null(first.TreeNode);
                 Assert.False(m_Viewer.MenuItem<WindowsCloseAllCommand>().Enabled);
+
+                OpenText("工程资料/施工记录/施工日志");
+                Assert.True(m_Viewer.MenuItem<WindowsCloseAllCommand>().Enabled && m_Viewer.MenuItem<WindowsSwitchCommand>().Enabled);
             });
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -30,11 +31,12 @@ namespace Informant.Viewer.Tests
             thread.SetApartmentState(ApartmentState.STA);
             thread.IsBackground = true;
             thread.Start();
-            while (Application.OpenForms.Count == 0 || !Application.OpenForms[0].Visible)
+            // The explorer and the start page are open forms too, and come first.
+            while (m_Window == null || !m_Window.Visible)
             {
                 Thread.Sleep(50);
+                m_Window = Enumerable.Range(0, Application.OpenForms.Count).Select(i => Application.OpenForms[i]).OfType<MainForm>().FirstOrDefault();
             }
-            m_Window = Application.OpenForms[0];
             // Startup is over once the window's message loop first runs idle.
             ManualResetEvent idle = new ManualResetEvent(false);
             Run(() => Application.Idle += delegate { idle.Set(); });
@@ -109,6 +111,19 @@ namespace Informant.Viewer.Tests
                 nodes = node.Nodes;
             }
             return (AbstractNode)node;
+        }
+
+        /// <summary>
+        /// A left click at x, half-way down control, through its mouse-down and mouse-up handlers.
+        /// </summary>
+        public static void LeftClick(Control control, int x)
+        {
+            // The pane strip hit-tests where the pointer is.
+            Cursor.Position = control.PointToScreen(new Point(x, control.Height / 2));
+            foreach (string handler in new[] { "OnMouseDown", "OnMouseUp" })
+            {
+                control.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, control.Height / 2, 0) });
+            }
         }
 
         public static T Field<T>(object owner, string name)

@@ -8,6 +8,7 @@ using Informant.Viewer.DocWindows;
 using Informant.Viewer.SideWindows;
 using Informant.Viewer.SideWindows.Controls;
 using Informant.Viewer.Examples;
+using WeifenLuo.WinFormsUI.Docking;
 using Xunit;
 
 namespace Informant.Viewer.Tests
@@ -156,6 +157,40 @@ namespace Informant.Viewer.Tests
                 Assert.Same(document, document.Pane.ActiveContent);
                 Assert.Equal(3, MainForm.Instance.DockPanelContainer.DocumentsCount);
             });
+        }
+
+        [Fact]
+        public void DocumentTabs_ClickSelectsItsNodeAndTheCloseBoxClosesTheActiveDocument()
+        {
+            m_Viewer.Run(delegate
+            {
+                AbstractNode first = ViewerFixture.Node("工程资料/施工记录/开工报告");
+                DoubleClick(first);
+                DoubleClick(ViewerFixture.Node("工程资料/施工记录/施工日志"));
+                Control strip = first.DocWindow.Pane.Controls.OfType<DockPaneStripBase>().Single();
+
+                ViewerFixture.LeftClick(strip, 5);
+                Assert.Same(first.DocWindow, first.DocWindow.Pane.ActiveContent);
+                Assert.Same(first, Explorer.ProjectTree.SelectedNode);
+
+                ViewerFixture.LeftClick(strip, strip.Width - 2);
+                Assert.Null(first.DocWindow);
+                Assert.Equal(1, MainForm.Instance.DockPanelContainer.DocumentsCount);
+            });
+        }
+
+        [Fact]
+        public void OpenDocument_OfAFolderOpensNothingQuietly()
+        {
+            AbstractNode folder = m_Viewer.Run(() => ViewerFixture.Node("工程资料/施工记录"));
+
+            // A message box would keep the double-click from returning; it is closed before the
+            // assertion, so that it can't hold up the tests that follow.
+            bool quiet = MainForm.Instance.BeginInvoke(new Action(() => DoubleClick(folder))).AsyncWaitHandle.WaitOne(5000);
+            m_Viewer.Run(() => Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList().ForEach(f => f.Close()));
+            Assert.True(quiet);
+
+            Assert.Equal(0, m_Viewer.Run(() => MainForm.Instance.DockPanelContainer.DocumentsCount));
         }
 
         [Fact]

@@ -75,7 +75,7 @@ namespace CNBUILDER.Base
             return !HasOpenedDocument;
         }
 
-        private void dockPanel_ActiveContentChanged(object sender, EventArgs e)
+        private void dockPanel_ActiveDocumentChanged(object sender, EventArgs e)
         {
             MenuService.UpdateMenu(false);
         }
@@ -102,7 +102,7 @@ namespace CNBUILDER.Base
             // Under Mono's Windows Forms the MDI document styles leave documents invisible.
             this.dockPanel.DocumentStyle = DocumentStyle.DockingWindow;
             this.dockPanel.Theme = new PlainDockTheme();
-            this.dockPanel.ActiveContentChanged += new EventHandler(this.dockPanel_ActiveContentChanged);
+            this.dockPanel.ActiveDocumentChanged += new EventHandler(this.dockPanel_ActiveDocumentChanged);
             // 
             // MainForm
             // 

@@ -57,7 +57,6 @@ namespace Informant.Viewer.Commands
         {
             DockPanel panel = MainForm.Instance.DockPanelContainer;
             IDockContent[] docs = panel.DocumentsToArray();
-            // The active document pane's content: under Mono, ActiveDocument follows focus late.
             int index = Array.IndexOf(docs, panel.ActiveDocumentPane.ActiveContent);
             docs[(index + 1) % docs.Length].DockHandler.Activate();
         }

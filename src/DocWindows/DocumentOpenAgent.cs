@@ -18,6 +18,10 @@ namespace Informant.Viewer.DocWindows
                 node.DocWindow.Activate();
                 return;
             }
+            if (node.TreeNodeInfo.ObjectID == 0)
+            {
+                return;
+            }
             DataBase project = ProjectExplorer.Instance.CurrentProject;
             ObjectDataInfo data = project.ObjectProvider.GetObjectDataInfoByID(node.TreeNodeInfo.ObjectID);
             FileTypeDictInfo fileType = data == null ? null : project.FileTypeDictProvider.GetFileType(data.FileTypeID);
