@@ -54,6 +54,19 @@ namespace Informant.Viewer.Stubs
         }
 
         /// <summary>
+        /// Closes the pane's active content when e is a left click on the control's close box.
+        /// </summary>
+        static bool CloseOnCloseBox(Control control, DockPane pane, MouseEventArgs e)
+        {
+            if (e.Button != MouseButtons.Left || !CloseBox(control).Contains(e.Location))
+            {
+                return false;
+            }
+            pane.CloseActiveContent();
+            return true;
+        }
+
+        /// <summary>
         /// Draws each content's TabText as a tab, the active one marked, and a close box for the
         /// active content; hit-tests clicks.
         /// </summary>
@@ -96,12 +109,10 @@ namespace Informant.Viewer.Stubs
 
             protected override void OnMouseUp(MouseEventArgs e)
             {
-                if (e.Button == MouseButtons.Left && CloseBox(this).Contains(e.Location))
+                if (!CloseOnCloseBox(this, DockPane, e))
                 {
-                    DockPane.CloseActiveContent();
-                    return;
+                    base.OnMouseUp(e);
                 }
-                base.OnMouseUp(e);
             }
 
             public override GraphicsPath GetOutline(int index)
@@ -173,12 +184,10 @@ namespace Informant.Viewer.Stubs
 
             protected override void OnMouseUp(MouseEventArgs e)
             {
-                if (e.Button == MouseButtons.Left && CloseBox(this).Contains(e.Location))
+                if (!CloseOnCloseBox(this, DockPane, e))
                 {
-                    DockPane.CloseActiveContent();
-                    return;
+                    base.OnMouseUp(e);
                 }
-                base.OnMouseUp(e);
             }
         }
 
