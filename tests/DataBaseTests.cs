@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using Informant.Viewer.Examples;
 using Informant.Viewer.Volume;
 using Informant.Viewer.Volume.Dict;
@@ -109,13 +110,15 @@ namespace Informant.Viewer.Tests
             DataBase db = TestVolume.Sample();
             db.TreeProvider.InsertTree("ab'c", 2);
             db.TreeProvider.InsertTree("ＡＢ'Ｃ", 2);
+            db.TreeProvider.InsertTree("ａｂ＇ｃ", 2);
             db.TreeProvider.InsertTree("ab'c", 3);
+            db.TreeProvider.InsertTree("ｄ＇ｅ", 3);
 
             Assert.True(db.TreeProvider.Exists("AB'C", 2));
             Assert.False(db.TreeProvider.Exists("abd", 2));
             DataTable trees = db.TreeProvider.GetTreeList(2);
             Assert.Equal("ab'c", ((DataRow)Assert.Single(trees.Rows))["name"]);
-            Assert.Single(db.TreeProvider.GetTreeList(3).Rows);
+            Assert.Equal(new[] { "ab'c", "d'e" }, db.TreeProvider.GetTreeList(3).Rows.Cast<DataRow>().Select(r => (string)r["name"]));
         }
     }
 }

@@ -53,14 +53,14 @@ namespace Informant.Viewer.Tests
         [Fact]
         public void Rename_StoresHalfWidthNames_BatchSkipsMissingIds()
         {
-            Assert.Equal("开工报告AB", Nodes.Rename(3, "开工报告ＡＢ").NodeName);
+            Assert.Equal("开工报告'AB", Nodes.Rename(3, "开工报告＇ＡＢ").NodeName);
 
             int updating = 0, success = 0;
-            Dictionary<int, TreeNodeInfo> renamed = Nodes.RenameBatch(new Dictionary<int, string> { { 4, "日志１" }, { 99, "无" } }, delegate { updating++; }, delegate { success++; }, delegate { });
+            Dictionary<int, TreeNodeInfo> renamed = Nodes.RenameBatch(new Dictionary<int, string> { { 4, "日志＇１" }, { 99, "无" } }, delegate { updating++; }, delegate { success++; }, delegate { });
 
-            Assert.Equal("日志1", Assert.Single(renamed).Value.NodeName);
+            Assert.Equal("日志'1", Assert.Single(renamed).Value.NodeName);
             Assert.Equal(new[] { 2, 1 }, new[] { updating, success });
-            Assert.Equal(new[] { "开工报告AB", "日志1", "设计变更" }, Children(2));
+            Assert.Equal(new[] { "开工报告'AB", "日志'1", "设计变更" }, Children(2));
         }
 
         [Fact]
@@ -134,9 +134,10 @@ namespace Informant.Viewer.Tests
         [Fact]
         public void Exists_MatchesWholeNamesEndingsAndTags()
         {
-            Nodes.InsertTreeNode(1, 8, 1, 3, 2, "abc", "T001", 0, 0, null, "Tag1");
+            Nodes.InsertTreeNode(1, 8, 1, 3, 2, "a'bc", "T001", 0, 0, null, "Tag1");
 
-            Assert.True(Nodes.Exists(1, 8, "ＡＢＣ", true));
+            Assert.True(Nodes.Exists(1, 8, "Ａ＇ＢＣ", true));
+            Assert.True(Nodes.Exists(1, 8, "＇bc", false));
             Assert.False(Nodes.Exists(1, 2, "ABC", true));
             Assert.True(Nodes.Exists(1, 2, "报告", false));
             Assert.False(Nodes.Exists(1, 2, "开工", false));

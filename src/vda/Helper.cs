@@ -8,7 +8,8 @@ namespace Informant.vda
     /// <summary>
     /// Runs SQL on one volume file over a single connection. A call without a transaction opens
     /// the connection when it is closed and closes it again when done; a call with one runs inside
-    /// it, on the transaction's own connection.
+    /// it, on the transaction's own connection. Values given to a call bind, in order, to the
+    /// SQL's ? parameters.
     /// </summary>
     public class Helper
     {
@@ -31,7 +32,7 @@ namespace Informant.vda
         }
 
         #region 执行
-        private T Execute<T>(string sql, MYDBTransaction trans, Func<SqliteCommand, T> action)
+        private T Execute<T>(string sql, MYDBTransaction trans, Func<SqliteCommand, T> action, params object[] values)
         {
             SqliteConnection conn = trans == null ? m_Connection.Connection : trans.Transaction.Connection;
             bool opened = trans == null && conn.State == ConnectionState.Closed;
@@ -46,6 +47,10 @@ namespace Informant.vda
                     if (trans != null)
                     {
                         command.Transaction = trans.Transaction;
+                    }
+                    foreach (object value in values)
+                    {
+                        command.Parameters.Add(new SqliteParameter { Value = value });
                     }
                     return action(command);
                 }
@@ -82,25 +87,25 @@ namespace Informant.vda
             return ExecuteScalar(sql, null);
         }
 
-        public object ExecuteScalar(string sql, MYDBTransaction trans)
+        public object ExecuteScalar(string sql, MYDBTransaction trans, params object[] values)
         {
             return Execute(sql, trans, delegate(SqliteCommand command)
             {
                 return command.ExecuteScalar();
-            });
+            }, values);
         }
 
-        public int ExecuteSql(string sql)
+        public int ExecuteSql(string sql, params object[] values)
         {
-            return ExecuteSqlWithTransaction(sql, null);
+            return ExecuteSqlWithTransaction(sql, null, values);
         }
 
-        public int ExecuteSqlWithTransaction(string sql, MYDBTransaction trans)
+        public int ExecuteSqlWithTransaction(string sql, MYDBTransaction trans, params object[] values)
         {
             return Execute(sql, trans, delegate(SqliteCommand command)
             {
                 return command.ExecuteNonQuery();
-            });
+            }, values);
         }
 
         public int Update(DataTable table, string sql)

@@ -233,15 +233,17 @@ namespace Informant.Viewer.Volume.Tree
                 // The name is normalised from full-width to half-width and upper-cased, matching
                 // how Rename and InsertTree store names, so width and case variants count as
                 // duplicates.
-                sql = string.Format("select count(id) from treenode where treeid={0} and parentid={1} and upper(nodename)='{2}'", iTreeID, id, Parser.SBC2DBC(Parser.PrepareParamater(nodeName)).ToUpper());//提高查询精度
+                sql = string.Format("select count(id) from treenode where treeid={0} and parentid={1} and upper(nodename)=?", iTreeID, id);//提高查询精度
+                nodeName = Parser.SBC2DBC(nodeName).ToUpper();
             }
             else
             {
                 // The partial form matches names ending with the given text, not containing it
                 // anywhere.
-                sql = string.Format("select count(id) from treenode where treeid={0} and parentid={1} and nodename like '%{2}'", iTreeID, id, Parser.SBC2DBC(Parser.PrepareParamater(nodeName)));//提高查询精度
+                sql = string.Format("select count(id) from treenode where treeid={0} and parentid={1} and nodename like '%'||?", iTreeID, id);//提高查询精度
+                nodeName = Parser.SBC2DBC(nodeName);
             }
-            int count = Convert.ToInt32(DBHelper.ExecuteScalar(sql));
+            int count = Convert.ToInt32(DBHelper.ExecuteScalar(sql, null, nodeName));
             return count > 0;
         }
 
@@ -258,13 +260,15 @@ namespace Informant.Viewer.Volume.Tree
             string sql = null;
             if (matchWholeWord)
             {
-                sql = string.Format("select count(id) from treenode where treeid={0} and parentid={1} and upper(nodename)='{2}'", iTreeID, id, Parser.SBC2DBC(Parser.PrepareParamater(nodeName)).ToUpper());
+                sql = string.Format("select count(id) from treenode where treeid={0} and parentid={1} and upper(nodename)=?", iTreeID, id);
+                nodeName = Parser.SBC2DBC(nodeName).ToUpper();
             }
             else
             {
-                sql = string.Format("select count(id) from treenode where treeid={0} and parentid={1} and nodename like '%{2}'", iTreeID, id, Parser.SBC2DBC(Parser.PrepareParamater(nodeName)));//提高查询精度
+                sql = string.Format("select count(id) from treenode where treeid={0} and parentid={1} and nodename like '%'||?", iTreeID, id);//提高查询精度
+                nodeName = Parser.SBC2DBC(nodeName);
             }
-            int count = Convert.ToInt32(DBHelper.ExecuteScalar(sql, trans));
+            int count = Convert.ToInt32(DBHelper.ExecuteScalar(sql, trans, nodeName));
             return count > 0;
         }
 
@@ -291,8 +295,8 @@ namespace Informant.Viewer.Volume.Tree
         public TreeNodeInfo Rename(int id, string newName)
         {
             // Names are stored in half-width form so Exists comparisons agree with what was saved.
-            string sql = string.Format("update treenode set nodename='{0}' where id={1}", Parser.SBC2DBC(Parser.PrepareParamater(newName)), id);
-            DBHelper.ExecuteSql(sql);
+            string sql = string.Format("update treenode set nodename=? where id={0}", id);
+            DBHelper.ExecuteSql(sql, Parser.SBC2DBC(newName));
             return GetTreeNodeInfoByID(id);
         }
 
@@ -312,8 +316,8 @@ namespace Informant.Viewer.Volume.Tree
                 foreach (int id in dataList.Keys)
                 {
                     onUpdating(null, null);
-                    string sql = string.Format("update treenode set nodename='{0}' where id={1}", Parser.SBC2DBC(Parser.PrepareParamater(dataList[id])), id);
-                    DBHelper.ExecuteSqlWithTransaction(sql, trans);
+                    string sql = string.Format("update treenode set nodename=? where id={0}", id);
+                    DBHelper.ExecuteSqlWithTransaction(sql, trans, Parser.SBC2DBC(dataList[id]));
                     // Read inside the transaction so the renamed value is visible before commit;
                     // an ID with no row is left out of the result.
                     TreeNodeInfo info = GetTreeNodeInfoByID(id, trans);
@@ -652,7 +656,7 @@ namespace Informant.Viewer.Volume.Tree
             strSql.Append(iParentID).Append(",");
             strSql.Append(iTreeNodeTypeID).Append(",");
             strSql.Append(iImageID).Append(",");
-            strSql.Append("'").Append(Parser.PrepareParamater(strNodeName)).Append("',");
+            strSql.Append("'").Append(Parser.PrepareParamater(Parser.SBC2DBC(strNodeName))).Append("',");
             strSql.Append("'").Append(Parser.PrepareParamater(templateUniqueID)).Append("',");
             // Zero or negative template and object IDs are stored as NULL rather than as a value.
             if (iTemplateID > 0)

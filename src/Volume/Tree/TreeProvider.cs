@@ -34,8 +34,8 @@ namespace Informant.Viewer.Volume.Tree
         {
             // Names are compared after half-width normalisation and upper-casing, so case and
             // width variants count as the same tree within a type.
-            string sql = string.Format("select count(id) from tree where upper(name)='{0}' and typeid={1}", Parser.SBC2DBC(Parser.PrepareParamater(treeName)).ToUpper(), treeTypeID);
-            int count = Convert.ToInt32(Helper.ExecuteScalar(sql));
+            string sql = string.Format("select count(id) from tree where upper(name)=? and typeid={0}", treeTypeID);
+            int count = Convert.ToInt32(Helper.ExecuteScalar(sql, null, Parser.SBC2DBC(treeName).ToUpper()));
             return count > 0;
         }
         /// <summary>
@@ -48,8 +48,8 @@ namespace Informant.Viewer.Volume.Tree
             // A duplicate name within the same type is silently skipped.
             if (!Exists(treeName, treeTypeID))
             {
-                string sql = string.Format("insert into tree(name,typeid) values('{0}',{1})", Parser.SBC2DBC(Parser.PrepareParamater(treeName)), treeTypeID);
-                Helper.ExecuteSql(sql);
+                string sql = string.Format("insert into tree(name,typeid) values(?,{0})", treeTypeID);
+                Helper.ExecuteSql(sql, Parser.SBC2DBC(treeName));
             }
         }
 
