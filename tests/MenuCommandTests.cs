@@ -129,7 +129,7 @@ namespace Informant.Viewer.Tests
                 using (Bitmap bmp = new Bitmap(100, 100))
                 using (Graphics g = Graphics.FromImage(bmp))
                 {
-                    // Room for four lines a page.
+                    // Room for three whole lines a page.
                     Rectangle margins = new Rectangle(0, 0, 100, (int)(Explorer.ProjectTree.Font.GetHeight(g) * 3.5));
                     PrintPageEventArgs e;
                     do
@@ -140,7 +140,7 @@ namespace Informant.Viewer.Tests
                     }
                     while (e.HasMorePages && pages < 10);
                 }
-                Assert.Equal(3, pages);
+                Assert.Equal(4, pages);
             });
         }
 

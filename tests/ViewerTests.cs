@@ -90,9 +90,11 @@ namespace Informant.Viewer.Tests
                 Assert.Equal(all, Shown(Explorer.ProjectTree.Nodes));
                 Assert.False(Explorer.InSearchMode);
 
-                text.Text = "日志|ＳＵＭ";
+                // The text is a literal, brackets and all.
+                ViewerFixture.Node("工程资料/施工记录/施工日志").Text = "施工日志(一)";
+                text.Text = "日志(";
                 search.PerformClick();
-                Assert.Equal("工程资料(施工记录(施工日志))", Shown(Explorer.ProjectTree.Nodes));
+                Assert.Equal("工程资料(施工记录(施工日志(一)))", Shown(Explorer.ProjectTree.Nodes));
                 Assert.True(Explorer.InSearchMode);
 
                 ViewerFixture.Field<ToolStripButton>(Explorer, "tbtnClearSearch").PerformClick();
@@ -103,6 +105,12 @@ namespace Informant.Viewer.Tests
                 text.Text = "无此项";
                 search.PerformClick();
                 Assert.Equal("没有找到任何匹配的项目！", Shown(Explorer.ProjectTree.Nodes));
+
+                // Clearing a search that outlived its volume leaves the tree empty.
+                Assert.True(Explorer.CloseProject());
+                ViewerFixture.Field<ToolStripButton>(Explorer, "tbtnClearSearch").PerformClick();
+                Assert.Empty(Explorer.ProjectTree.Nodes);
+                Assert.False(Explorer.InSearchMode);
             });
         }
 

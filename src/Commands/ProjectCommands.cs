@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Printing;
@@ -160,7 +161,8 @@ namespace Informant.Viewer.Commands
             {
                 Rectangle marg = e.MarginBounds;
                 float lineHeight = font.GetHeight(e.Graphics);
-                for (int i = 0; i < marg.Height / lineHeight && iLine < lines.Count; i++)
+                int linesPerPage = Math.Max(1, (int)(marg.Height / lineHeight));
+                for (int i = 0; i < linesPerPage && iLine < lines.Count; i++)
                 {
                     e.Graphics.DrawString(lines[iLine], font, Brushes.Black, marg.Left, marg.Top + i * lineHeight, new StringFormat());
                     iLine++;

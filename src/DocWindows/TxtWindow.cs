@@ -50,8 +50,10 @@ namespace Informant.Viewer.DocWindows
             try
             {
                 // Any failure fetching the node's image just leaves the default form icon.
-                Bitmap bmp = new Bitmap(TreeNode.TreeView.ImageList.Images[TreeNode.ImageIndex]);
-                this.Icon = Icon.FromHandle(bmp.GetHicon());
+                using (Bitmap bmp = new Bitmap(TreeNode.TreeView.ImageList.Images[TreeNode.ImageIndex]))
+                {
+                    this.Icon = Icon.FromHandle(bmp.GetHicon());
+                }
             }
             catch { }
         }
@@ -92,9 +94,9 @@ namespace Informant.Viewer.DocWindows
             float linesPerPage;
             int i;
             Rectangle marg = e.MarginBounds;
-            // Fractional result; the loop runs while i is below it, so 10.4 lines per page prints
-            // 11 rows.
-            linesPerPage = marg.Height / this.txtText.Font.GetHeight(e.Graphics);
+            // Whole rows only, and at least one, so no row runs past the bottom margin: 10.4
+            // lines per page prints 10 rows.
+            linesPerPage = Math.Max(1, (int)(marg.Height / this.txtText.Font.GetHeight(e.Graphics)));
             // Print each line of the file     
             for (i = 0; i < linesPerPage; i++)
             {

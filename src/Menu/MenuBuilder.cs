@@ -58,7 +58,7 @@ namespace Informant.Viewer.Menu
         void BuildProjectMenu(MenuStrip mainMenu)
         {
             ToolStripMenuItem projectMenu = new ToolStripMenuItem();
-            projectMenu.Text = "组卷(&V)";
+            projectMenu.Text = "组卷(&P)";
             projectMenu.DropDownItems.Add(new InformantMenuItem(OpenProjectCommand.Instance));
             projectMenu.DropDownItems.Add(new InformantMenuItem(CloseProjectCommand.Instance));
             // Two separators in a row render as adjacent divider lines.

@@ -149,7 +149,12 @@ namespace Informant.Viewer.SideWindows
             List<Image> listImages = project.TreeNodeImageDictProvider.GetImages();
             ImageList imgList = new ImageList();
             imgList.Images.AddRange(listImages.ToArray());
+            ImageList oldList = tvProject.ImageList;
             tvProject.ImageList = imgList;
+            if (oldList != null)
+            {
+                oldList.Dispose();
+            }
 
             DataTable dt = project.TreeNodeProvider.GetTreeNodeList(iTreeID, true);
             try
@@ -354,9 +359,9 @@ namespace Informant.Viewer.SideWindows
 
         public bool ShowAllDocument()
         {
-            // The tree is rebuilt only when a filter is active. If neither mode is set, this
-            // returns false without touching the tree.
-            return (InUserDocumentMode || InSearchMode) && ShowAllDocument(this.CurrentProject, 1);
+            // The tree is rebuilt only when a filter is active and a project is open. Otherwise
+            // this returns false without touching the tree.
+            return (InUserDocumentMode || InSearchMode) && this.CurrentProject != null && ShowAllDocument(this.CurrentProject, 1);
         }
 
         private bool ShowAllDocument(DataBase project, int iTreeID)
@@ -511,10 +516,9 @@ namespace Informant.Viewer.SideWindows
 
         private bool FindNode(AbstractNode node, string text)
         {
-            // The search text is used as a regular expression, not a literal, and is matched
-            // against node text after SBC2DBC. Text that is not a valid pattern makes Regex throw
-            // here.
-            if (Regex.IsMatch(Parser.SBC2DBC(node.Text), text, RegexOptions.IgnoreCase))
+            // The search text is matched as a literal, ignoring case, against node text after
+            // SBC2DBC.
+            if (Regex.IsMatch(Parser.SBC2DBC(node.Text), Regex.Escape(text), RegexOptions.IgnoreCase))
                 return true;
             foreach (AbstractNode child in node.Nodes)
             {
