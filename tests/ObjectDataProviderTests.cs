@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Text;
 using Informant.vda;
+using Mono.Data.Sqlite;
 using Informant.Viewer.Examples;
 using Informant.Viewer.Volume;
 using Xunit;
@@ -16,14 +17,14 @@ namespace Informant.Viewer.Tests
             string file = TestVolume.NewFile();
             SampleVolume.Write(file);
             ObjectDataProvider objects = DataBase.CreateInstance(file).ObjectProvider;
-            MYDBConnectionStringBuilder builder = new MYDBConnectionStringBuilder();
+            SqliteConnectionStringBuilder builder = new SqliteConnectionStringBuilder();
             builder.DataSource = file;
             Helper caller = Helper.CreateInstance(builder.ConnectionString);
             caller.Connection.Open();
             ObjectDataInfo info;
             try
             {
-                MYDBTransaction trans = caller.Connection.BeginTransaction();
+                SqliteTransaction trans = caller.Connection.BeginTransaction();
                 info = objects.InsertObject(new ObjectDataInfo { Name = "草稿" }, 7, trans);
                 // The new row is read back inside the transaction, before it ends.
                 Assert.Equal("草稿", objects.GetObjectDataInfoByID(info.ID, trans).Name);

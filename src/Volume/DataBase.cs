@@ -1,5 +1,6 @@
 using System;
 using Informant.vda;
+using Mono.Data.Sqlite;
 using Informant.Viewer.Volume.Tree;
 using Informant.Viewer.Volume.Dict;
 using System.Data;
@@ -35,7 +36,7 @@ namespace Informant.Viewer.Volume
         /// </summary>
         public static DataBase CreateInstance(string dbFile)
         {
-            MYDBConnectionStringBuilder scsb = new MYDBConnectionStringBuilder();
+            SqliteConnectionStringBuilder scsb = new SqliteConnectionStringBuilder();
             scsb.DataSource = dbFile;
             DataBase ret = new DataBase();
             ret.m_DB = Helper.CreateInstance(scsb.ConnectionString);
@@ -178,7 +179,7 @@ namespace Informant.Viewer.Volume
         public void CreateVolume(DataSet ds, EventHandler onCreating, EventHandler successEvent, EventHandler errorEvent)
         {
             m_DB.Connection.Open();
-            MYDBTransaction trans = m_DB.Connection.BeginTransaction();
+            SqliteTransaction trans = m_DB.Connection.BeginTransaction();
             try
             {
                 DataTable dtTable = ds.Tables["TableList"];

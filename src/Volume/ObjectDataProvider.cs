@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using Informant.vda;
+using Mono.Data.Sqlite;
 
 namespace Informant.Viewer.Volume
 {
@@ -42,7 +43,7 @@ namespace Informant.Viewer.Volume
         /// Same lookup inside the given transaction, so a row inserted but not yet committed in
         /// that transaction is visible.
         /// </summary>
-        public ObjectDataInfo GetObjectDataInfoByID(int id, MYDBTransaction trans)
+        public ObjectDataInfo GetObjectDataInfoByID(int id, SqliteTransaction trans)
         {
             string sql = string.Format("select * from object where id={0}", id);
             DataTable dt = Helper.DataTable(sql, trans);
@@ -59,7 +60,7 @@ namespace Informant.Viewer.Volume
         /// <summary>
         /// Returns 0 for an empty table, where max(rowid) yields DBNull.
         /// </summary>
-        private int GetMaxID(MYDBTransaction trans)
+        private int GetMaxID(SqliteTransaction trans)
         {
             string sql = "select max(rowid) from object";
             object id = Helper.ExecuteScalar(sql, trans);
@@ -99,7 +100,7 @@ namespace Informant.Viewer.Volume
         /// Inserts a new row from objData, stamped with the current time for both dates, and
         /// returns it as re-read from the table. ID and SeqNO are not copied from objData.
         /// </summary>
-        public ObjectDataInfo InsertObject(ObjectDataInfo objData, int userID, MYDBTransaction trans)
+        public ObjectDataInfo InsertObject(ObjectDataInfo objData, int userID, SqliteTransaction trans)
         {
             // The highest rowid before the insert; it is compared with the highest rowid after the
             // insert to find the new row.

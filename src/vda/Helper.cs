@@ -13,7 +13,7 @@ namespace Informant.vda
     /// </summary>
     public class Helper
     {
-        MYDBConnection m_Connection;
+        SqliteConnection m_Connection;
 
         private Helper()
         {
@@ -22,19 +22,19 @@ namespace Informant.vda
         public static Helper CreateInstance(string connectionString)
         {
             Helper ret = new Helper();
-            ret.m_Connection = new MYDBConnection(connectionString);
+            ret.m_Connection = new SqliteConnection(connectionString);
             return ret;
         }
 
-        public MYDBConnection Connection
+        public SqliteConnection Connection
         {
             get { return m_Connection; }
         }
 
         #region 执行
-        private T Execute<T>(string sql, MYDBTransaction trans, Func<SqliteCommand, T> action, params object[] values)
+        private T Execute<T>(string sql, SqliteTransaction trans, Func<SqliteCommand, T> action, params object[] values)
         {
-            SqliteConnection conn = trans == null ? m_Connection.Connection : trans.Transaction.Connection;
+            SqliteConnection conn = trans == null ? m_Connection : trans.Connection;
             bool opened = trans == null && conn.State == ConnectionState.Closed;
             if (opened)
             {
@@ -46,7 +46,7 @@ namespace Informant.vda
                 {
                     if (trans != null)
                     {
-                        command.Transaction = trans.Transaction;
+                        command.Transaction = trans;
                     }
                     foreach (object value in values)
                     {
@@ -69,7 +69,7 @@ namespace Informant.vda
             return DataTable(sql, null);
         }
 
-        public DataTable DataTable(string sql, MYDBTransaction trans)
+        public DataTable DataTable(string sql, SqliteTransaction trans)
         {
             return Execute(sql, trans, delegate(SqliteCommand command)
             {
@@ -87,7 +87,7 @@ namespace Informant.vda
             return ExecuteScalar(sql, null);
         }
 
-        public object ExecuteScalar(string sql, MYDBTransaction trans, params object[] values)
+        public object ExecuteScalar(string sql, SqliteTransaction trans, params object[] values)
         {
             return Execute(sql, trans, delegate(SqliteCommand command)
             {
@@ -100,7 +100,7 @@ namespace Informant.vda
             return ExecuteSqlWithTransaction(sql, null, values);
         }
 
-        public int ExecuteSqlWithTransaction(string sql, MYDBTransaction trans, params object[] values)
+        public int ExecuteSqlWithTransaction(string sql, SqliteTransaction trans, params object[] values)
         {
             return Execute(sql, trans, delegate(SqliteCommand command)
             {
@@ -116,7 +116,7 @@ namespace Informant.vda
         /// <summary>
         /// Writes the table's added, changed and deleted rows through commands built over sql.
         /// </summary>
-        public int Update(DataTable table, string sql, MYDBTransaction trans)
+        public int Update(DataTable table, string sql, SqliteTransaction trans)
         {
             return Execute(sql, trans, delegate(SqliteCommand command)
             {

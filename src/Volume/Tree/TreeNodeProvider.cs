@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Data;
 using Informant.vda;
+using Mono.Data.Sqlite;
 
 namespace Informant.Viewer.Volume.Tree
 {
@@ -103,7 +104,7 @@ namespace Informant.Viewer.Volume.Tree
         /// </summary>
         /// <param name="parentID">节点父ID</param>
         /// <returns></returns>
-        internal int GetNextSeqNo(int parentID, bool forward, MYDBTransaction trans)
+        internal int GetNextSeqNo(int parentID, bool forward, SqliteTransaction trans)
         {
             string sql = null;
             // Forward appends after the last sibling (max+1); backward places before the first
@@ -151,7 +152,7 @@ namespace Informant.Viewer.Volume.Tree
         /// </summary>
         /// <param name="id">节点ID</param>
         /// <returns></returns>
-        private TreeNodeInfo GetTreeNodeInfoByID(int id, MYDBTransaction trans)
+        private TreeNodeInfo GetTreeNodeInfoByID(int id, SqliteTransaction trans)
         {
             string sql = string.Format("select a.*,b.Cat1ID,b.Cat2ID,b.Cat3ID from treenode a left join object b on a.objectid=b.id where a.id={0}", id);
             DataTable dt = DBHelper.DataTable(sql, trans);
@@ -185,7 +186,7 @@ namespace Informant.Viewer.Volume.Tree
         /// 获取最大的节点ID
         /// </summary>
         /// <returns>最大的节点ID</returns>
-        private int GetMaxID(MYDBTransaction trans)
+        private int GetMaxID(SqliteTransaction trans)
         {
             string sql = "select max(rowid) from treenode";
             object obj = DBHelper.ExecuteScalar(sql, trans);
@@ -255,7 +256,7 @@ namespace Informant.Viewer.Volume.Tree
         /// <param name="nodeName">节点名称</param>
         /// <param name="matchWholeWord">是否匹配整词</param>
         /// <returns>是否存在</returns>
-        internal bool Exists(int iTreeID, int id, string nodeName, MYDBTransaction trans, bool matchWholeWord)
+        internal bool Exists(int iTreeID, int id, string nodeName, SqliteTransaction trans, bool matchWholeWord)
         {
             string sql = null;
             if (matchWholeWord)
@@ -309,7 +310,7 @@ namespace Informant.Viewer.Volume.Tree
         {
             Dictionary<int, TreeNodeInfo> retDict = new Dictionary<int, TreeNodeInfo>();
             DBHelper.Connection.Open();
-            MYDBTransaction trans = DBHelper.Connection.BeginTransaction();
+            SqliteTransaction trans = DBHelper.Connection.BeginTransaction();
 
             try
             {
@@ -363,7 +364,7 @@ namespace Informant.Viewer.Volume.Tree
         public bool SaveResumePath(List<TreeNodeInfo> items)
         {
             DBHelper.Connection.Open();
-            MYDBTransaction trans = DBHelper.Connection.BeginTransaction();
+            SqliteTransaction trans = DBHelper.Connection.BeginTransaction();
 
             string sql = null;
             try
@@ -409,7 +410,7 @@ namespace Informant.Viewer.Volume.Tree
         public bool DeleteTreeNodeBatch(List<TreeNodeInfo> treeNodeInfoDelete)
         {
             DBHelper.Connection.Open();
-            MYDBTransaction trans = DBHelper.Connection.BeginTransaction();
+            SqliteTransaction trans = DBHelper.Connection.BeginTransaction();
 
             try
             {
@@ -428,7 +429,7 @@ namespace Informant.Viewer.Volume.Tree
             }
         }
 
-        private void DeleteTreeNodeBatch(List<TreeNodeInfo> treeNodeInfoDelete, MYDBTransaction trans)
+        private void DeleteTreeNodeBatch(List<TreeNodeInfo> treeNodeInfoDelete, SqliteTransaction trans)
         {
             foreach (TreeNodeInfo treeNodeInfo in treeNodeInfoDelete)
             {
@@ -450,7 +451,7 @@ namespace Informant.Viewer.Volume.Tree
         public bool ChangeParentBatch(Dictionary<TreeNodeInfo, TreeNodeInfo> parentChangedNodeInfos)
         {
             DBHelper.Connection.Open();
-            MYDBTransaction trans = DBHelper.Connection.BeginTransaction();
+            SqliteTransaction trans = DBHelper.Connection.BeginTransaction();
 
             try
             {
@@ -469,7 +470,7 @@ namespace Informant.Viewer.Volume.Tree
             }
         }
 
-        private void ChangeParentBatch(Dictionary<TreeNodeInfo, TreeNodeInfo> parentChangedNodeInfos, MYDBTransaction trans)
+        private void ChangeParentBatch(Dictionary<TreeNodeInfo, TreeNodeInfo> parentChangedNodeInfos, SqliteTransaction trans)
         {
             foreach (TreeNodeInfo nodeInfo in parentChangedNodeInfos.Keys)
             {
@@ -501,7 +502,7 @@ namespace Informant.Viewer.Volume.Tree
         public bool MergeTreeNode(Dictionary<TreeNodeInfo, TreeNodeInfo> parentChangedNodeInfos, List<TreeNodeInfo> deletedTreeNodeInfos)
         {
             DBHelper.Connection.Open();
-            MYDBTransaction trans = DBHelper.Connection.BeginTransaction();
+            SqliteTransaction trans = DBHelper.Connection.BeginTransaction();
 
             try
             {
@@ -538,7 +539,7 @@ namespace Informant.Viewer.Volume.Tree
             }
 
             DBHelper.Connection.Open();
-            MYDBTransaction trans = DBHelper.Connection.BeginTransaction();
+            SqliteTransaction trans = DBHelper.Connection.BeginTransaction();
 
             try
             {
@@ -566,7 +567,7 @@ namespace Informant.Viewer.Volume.Tree
             }
         }
 
-        internal TreeNodeInfo InsertDocumentTreeNode(TreeNodeInfo srcNodeInfo, bool isFromTemplate, string nodeName, int objectid, MYDBTransaction trans)
+        internal TreeNodeInfo InsertDocumentTreeNode(TreeNodeInfo srcNodeInfo, bool isFromTemplate, string nodeName, int objectid, SqliteTransaction trans)
         {
             int oldMaxID = GetMaxID(trans);
 
@@ -624,7 +625,7 @@ namespace Informant.Viewer.Volume.Tree
         public TreeNodeInfo InsertTreeNode(int iTreeID, int iParentID, int iSeqNO, int iTreeNodeTypeID, int iImageID, string strNodeName, string templateUniqueID, int iTemplateID, int iObjectID, string strPath, string strNodeTag)
         {
             DBHelper.Connection.Open();
-            MYDBTransaction trans = DBHelper.Connection.BeginTransaction();
+            SqliteTransaction trans = DBHelper.Connection.BeginTransaction();
 
             try
             {
@@ -643,7 +644,7 @@ namespace Informant.Viewer.Volume.Tree
             }
         }
 
-        internal TreeNodeInfo InsertTreeNode(int iTreeID, int iParentID, int iSeqNO, int iTreeNodeTypeID, int iImageID, string strNodeName, string templateUniqueID, int iTemplateID, int iObjectID, string strPath, string strNodeTag, MYDBTransaction trans)
+        internal TreeNodeInfo InsertTreeNode(int iTreeID, int iParentID, int iSeqNO, int iTreeNodeTypeID, int iImageID, string strNodeName, string templateUniqueID, int iTemplateID, int iObjectID, string strPath, string strNodeTag, SqliteTransaction trans)
         {
             int oldMaxID = GetMaxID(trans);
 
@@ -708,7 +709,7 @@ namespace Informant.Viewer.Volume.Tree
             int oldMaxID = GetMaxID();
 
             m_DB.Connection.Open();
-            MYDBTransaction trans = m_DB.Connection.BeginTransaction();
+            SqliteTransaction trans = m_DB.Connection.BeginTransaction();
 
             try
             {
@@ -776,7 +777,7 @@ namespace Informant.Viewer.Volume.Tree
             }
         }
 
-        private void BatchInsertTreeNodeDragFromTemplate(DataTable dt, int iParentID, int iToParentID, EventHandler workingEvent, MYDBTransaction trans)
+        private void BatchInsertTreeNodeDragFromTemplate(DataTable dt, int iParentID, int iToParentID, EventHandler workingEvent, SqliteTransaction trans)
         {
             // Recursion walks the copied table from the source parent downward, inserting each
             // node under its new copy, so parents are always inserted before their children.
@@ -801,7 +802,7 @@ namespace Informant.Viewer.Volume.Tree
             }
         }
 
-        internal TreeNodeInfo InsertSummaryTreeNode(string templateUniqueID, int templateId, int iParentID, string nodeName, int objectid, bool forwardSeqNo, MYDBTransaction trans)
+        internal TreeNodeInfo InsertSummaryTreeNode(string templateUniqueID, int templateId, int iParentID, string nodeName, int objectid, bool forwardSeqNo, SqliteTransaction trans)
         {
             int oldMaxID = GetMaxID(trans);
 
