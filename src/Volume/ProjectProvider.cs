@@ -31,8 +31,7 @@ namespace Informant.Viewer.Volume
         private int GetProjectID()
         {
             string sql = "select id from project";
-            object obj = null;
-            obj = Helper.ExecuteScalar(sql);
+            object obj = Helper.ExecuteScalar(sql);
             // A table with no rows gives null, which converts to 0.
             return Convert.ToInt32(obj);
         }

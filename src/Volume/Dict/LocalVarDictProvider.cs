@@ -38,8 +38,7 @@ namespace Informant.Viewer.Volume.Dict
 
         public void InsertLocalVarDictData(string name,string var,string value)
         {
-            string sql = null;
-            sql = string.Format("insert into localvardict(name,var,thevalue) values('{0}','{1}','{2}')", Parser.PrepareParamater(name),Parser.PrepareParamater(var),Parser.PrepareParamater(value));
+            string sql = string.Format("insert into localvardict(name,var,thevalue) values('{0}','{1}','{2}')", Parser.PrepareParamater(name),Parser.PrepareParamater(var),Parser.PrepareParamater(value));
             Helper.ExecuteSql(sql);
         }
 

@@ -115,7 +115,7 @@ namespace Informant.Viewer.Volume.Tree
             }
             else
             {
-                sql = sql = string.Format("select min(seqno) from treenode where seqno<99999999 and parentid={0}", parentID);
+                sql = string.Format("select min(seqno) from treenode where seqno<99999999 and parentid={0}", parentID);
             }
             object obj = DBHelper.ExecuteScalar(sql, trans);
             if (obj == null || obj is DBNull)
@@ -331,7 +331,7 @@ namespace Informant.Viewer.Volume.Tree
                 updateSuccess(null, null);
                 return retDict;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 trans.Rollback();
                 updateError(null, null);
@@ -384,7 +384,7 @@ namespace Informant.Viewer.Volume.Tree
                 trans.Commit();
                 return true;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 trans.Rollback();
                 return false;
@@ -418,7 +418,7 @@ namespace Informant.Viewer.Volume.Tree
                 trans.Commit();
                 return true;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 trans.Rollback();
                 return false;
@@ -459,7 +459,7 @@ namespace Informant.Viewer.Volume.Tree
                 trans.Commit();
                 return true;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 trans.Rollback();
                 return false;
@@ -513,7 +513,7 @@ namespace Informant.Viewer.Volume.Tree
                 trans.Commit();
                 return true;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 trans.Rollback();
                 return false;
@@ -556,7 +556,7 @@ namespace Informant.Viewer.Volume.Tree
                 desNodeInfo.SeqNO = seqNO;
                 return true;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 trans.Rollback();
                 return false;
@@ -633,7 +633,7 @@ namespace Informant.Viewer.Volume.Tree
                 trans.Commit();
                 return info;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 trans.Rollback();
                 return null;
