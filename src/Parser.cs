@@ -47,17 +47,17 @@ namespace Informant.Viewer
             return dateTime.ToString("yyyy-MM-dd HH:mm:ss");
         }
 
-        /// ＜summary＞
+        /// <summary>
         /// 按yyyy-MM-dd HH:mm:ss 格式化字符串。
-        /// ＜/summary＞
+        /// </summary>
         public static string FormatDateTimeString(string dateTimeText)
         {
             // Parsing uses the current culture and throws on text it cannot read.
             return FormatDateTimeString(DateTime.Parse(dateTimeText));
         }
-        /// ＜summary＞
+        /// <summary>
         /// 将字符中的全角字符转为半角字符
-        /// ＜/summary＞
+        /// </summary>
         public static string SBC2DBC(string strSBC)
         {
             // Full-width characters U+FF01 to U+FF5E become ASCII by subtracting 0xFEE0. Example:
@@ -79,9 +79,9 @@ namespace Informant.Viewer
             }
             return result.ToString();
         }
-        /// ＜summary＞
+        /// <summary>
         /// 预处理单个参数，普通的 ' 转换为 '';
-        /// ＜/summary＞
+        /// </summary>
         public static string PrepareParamater(string paraValue)
         {
             // Doubling single quotes only makes the value fit inside a quoted SQL literal.

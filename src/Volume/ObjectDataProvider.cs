@@ -146,27 +146,27 @@ namespace Informant.Viewer.Volume
         }
 
         #region 返回cat3,cat2,cat1的所有唯一的ID
-        /// ＜summary＞
+        /// <summary>
         /// 返回一个工程类别下的所有Cat3ID的唯一ID
-        /// ＜/summary＞
+        /// </summary>
         public DataTable GetAllCat3ID(int categoryid)
         {
             string sql = string.Format("select distinct cat3id from object where categoryid={0}", categoryid);
             return Helper.DataTable(sql);
         }
 
-        /// ＜summary＞
+        /// <summary>
         /// 返回一个工程类别下的所有Cat2ID的唯一ID
-        /// ＜/summary＞
+        /// </summary>
         public DataTable GetAllCat2ID(int categoryid)
         {
             string sql = string.Format("select distinct cat2id from object where categoryid={0}", categoryid);
             return Helper.DataTable(sql);
         }
 
-        /// ＜summary＞
+        /// <summary>
         /// 返回一个工程类别下的所有Cat1ID的唯一ID
-        /// ＜/summary＞
+        /// </summary>
         public DataTable GetAllCat1ID(int categoryid)
         {
             string sql = string.Format("select distinct cat1id from object where categoryid={0}", categoryid);

@@ -123,9 +123,9 @@ namespace Informant.Viewer.Volume.Tree
             set { m_Cat3ID = value; }
         }
 
-        /// ＜summary＞
+        /// <summary>
         /// 重写ToString方法
-        /// ＜/summary＞
+        /// </summary>
         public override string ToString()
         {
             StringBuilder result = new StringBuilder();
